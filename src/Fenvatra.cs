@@ -146,6 +146,10 @@ public class Fenvatra : MonoBehaviour {
         return isFenvatraDevelopmentMode;
     }
 
+    public static void setIsFenvatraDevelopmentMode(bool isFenvatraDevelopmentMode) {
+        Fenvatra.isFenvatraDevelopmentMode = isFenvatraDevelopmentMode;
+    }
+
     /// <summary>
     /// Version of this C# wrapper; getFenvatraSDKVersion asks the native library for its own
     /// version.
@@ -239,15 +243,11 @@ public class Fenvatra : MonoBehaviour {
         fenvatraUnityClass.CallStatic("reportMatchResult", scoreValue, scoreString, isFenvatraDevelopmentMode);
     }
 
-    /// <summary>
-    /// Logs the dictionary object itself rather than its JSON, so the log shows only the type name.
-    /// </summary>
     public static void reportOngoingMatchResultJson(Dictionary<string, string> result) {
-        if (isFenvatraDevelopmentMode) {
-            Debug.Log("reportOngoingMatchResultJson json: " + result);
-        }
-
         string jsonString = dictionaryToJsonString(result);
+        if (isFenvatraDevelopmentMode) {
+            Debug.Log("reportOngoingMatchResultJson json: " + jsonString);
+        }
 
         AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
         // The null second argument fills the scoreString slot of the native overload.
@@ -393,7 +393,6 @@ public class Fenvatra : MonoBehaviour {
         userInfo.Call("setUserName", fenvatraUserInfo.getUserName());
         userInfo.Call("setProfilePicture", fenvatraUserInfo.getProfilePicture());
         userInfo.Call("setEmail", fenvatraUserInfo.getEmail());
-        // Ranking is copied here but not in installFenvatra(FenvatraUserInfo).
         userInfo.Call("setRanking", fenvatraUserInfo.getRanking());
 
         AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
@@ -519,12 +518,15 @@ public class Fenvatra : MonoBehaviour {
         userInfo.Call("setUserName", fenvatraUserInfo.getUserName());
         userInfo.Call("setProfilePicture", fenvatraUserInfo.getProfilePicture());
         userInfo.Call("setEmail", fenvatraUserInfo.getEmail());
+        userInfo.Call("setRanking", fenvatraUserInfo.getRanking());
 
         AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
         fenvatraUnityClass.CallStatic("installFenvatra", userInfo, isFenvatraDevelopmentMode);
     }
 
     private static void setFenvatraMatchListenerGameObject(GameObject gameObject) {
+        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
+        fenvatraUnityClass.CallStatic("setFenvatraMatchListenerGameObject", gameObject.name);
     }
 
     /// <summary>
@@ -551,18 +553,30 @@ public class Fenvatra : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only makes sure the singleton exists; no query is sent to native code.
+    /// Sends the query as JSON with the object's name; native code answers through
+    /// customQueryCallback.
     /// </summary>
     public static void customQuery(Dictionary<string, string> query) {
         GameObject fenvatraGameObject = null;
         if (sharedInstance != null) {
             fenvatraGameObject = sharedInstance.gameObject;
         }
+        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
+        fenvatraUnityClass.CallStatic("customQuery", dictionaryToJsonString(query), fenvatraGameObject == null ? null : fenvatraGameObject.name);
     }
 
     public static void preloadWebApp() {
+        if (isFenvatraDevelopmentMode) {
+            Debug.Log("preloadWebApp");
+        }
+
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("preloadWebApp");
     }
 
     public static void Log(string message) {
+        if (isFenvatraDevelopmentMode) {
+            Debug.Log(message);
+        }
     }
 }

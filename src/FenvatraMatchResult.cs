@@ -39,7 +39,7 @@ public class FenvatraMatchResult
 					"\nparticipantId: " + participantId.ToString() +
 					"\nmatchId: " + matchId.ToString() +
 					"\nscoreValue: " + scoreValue +
-					"\nscoreString: " + scoreString.ToString() +
+					"\nscoreString: " + scoreString +
 					"\ngameStateString: " + gameStateString + "\n";
 					
 		return result;

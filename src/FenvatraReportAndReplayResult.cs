@@ -44,7 +44,7 @@ public class FenvatraReportAndReplayResult : MonoBehaviour
 
 		result = result + "errorMessage: " + errorMessage + "\n";
 		result = result + "localizedErrorMessage: " + localizedErrorMessage + "\n";
-		result = result + "Match: " + match.ToString() + "\n";
+		result = result + "Match: " + match + "\n";
 
 		return result;
 	}
