@@ -250,8 +250,8 @@ public class Fenvatra : MonoBehaviour {
         }
 
         AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
-        // The null second argument fills the scoreString slot of the native overload.
-        fenvatraUnityClass.CallStatic("reportOngoingMatchResult", jsonString, null, isFenvatraDevelopmentMode);
+        // The empty second argument fills the scoreString slot of the native overload; a null would carry no type to match it by.
+        fenvatraUnityClass.CallStatic("reportOngoingMatchResult", jsonString, "", isFenvatraDevelopmentMode);
     }
 
     public static void reportMatchResultAutoLoss(string reason) {

@@ -145,7 +145,7 @@ public class JobTests : BridgeTest {
         Fenvatra.setIsFenvatraDevelopmentMode(true);
         string log = consoleOf(() => Fenvatra.reportOngoingMatchResultJson(settings("score", "7")));
         Assert.Contains("{\"score\":\"7\"}", log);
-        Assert.Equal(new object[] { "{\"score\":\"7\"}", null, true }, call("reportOngoingMatchResult").args);
+        Assert.Equal(new object[] { "{\"score\":\"7\"}", "", true }, call("reportOngoingMatchResult").args);
     }
 
     [Fact]
