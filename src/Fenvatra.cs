@@ -159,8 +159,8 @@ public class Fenvatra : MonoBehaviour {
     }
 
     public static string getFenvatraSDKVersion() {
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        string fenvatraSDKVersion = fenvatraUnityClass.CallStatic<string>("getFenvatraSDKVersion");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        string fenvatraSDKVersion = fenvatraClass.CallStatic<string>("getFenvatraSDKVersion");
         if (isFenvatraDevelopmentMode) {
             Debug.Log("fenvatraSDKVersion: " + fenvatraSDKVersion);
         }
@@ -171,8 +171,8 @@ public class Fenvatra : MonoBehaviour {
         if (isFenvatraDevelopmentMode) {
             Debug.Log("isFenvatraGame");
         }
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        bool isFenvatraGameBool = fenvatraUnityClass.CallStatic<bool>("isFenvatraGame");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        bool isFenvatraGameBool = fenvatraClass.CallStatic<bool>("isFenvatraGame");
         if (isFenvatraDevelopmentMode) {
             Debug.Log("isFenvatraGame: " + isFenvatraGameBool);
         }
@@ -184,8 +184,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("createChallenge");
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        fenvatraUnityClass.CallStatic("createChallenge");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("createChallenge");
     }
 
     /// <summary>
@@ -207,8 +207,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("setCampaign: " + campaign);
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        fenvatraUnityClass.CallStatic("setCampaign", campaign);
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("setCampaign", campaign);
     }
 
     public static void setCustomLocale(string customLocale) {
@@ -216,8 +216,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("setCustomLocale: " + customLocale);
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        fenvatraUnityClass.CallStatic("setCustomLocale", customLocale);
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("setCustomLocale", customLocale);
     }
 
     /// <summary>
@@ -309,8 +309,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("hasOldMatchResult");
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        bool hasOldMatchResultBool = fenvatraUnityClass.CallStatic<bool>("hasOldMatchResult");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        bool hasOldMatchResultBool = fenvatraClass.CallStatic<bool>("hasOldMatchResult");
         if (isFenvatraDevelopmentMode) {
             Debug.Log("hasOldMatchResult: " + hasOldMatchResultBool);
         }
@@ -325,13 +325,13 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("getOldMatchResult");
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        bool hasOldMatchResultBool = fenvatraUnityClass.CallStatic<bool>("hasOldMatchResult");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        bool hasOldMatchResultBool = fenvatraClass.CallStatic<bool>("hasOldMatchResult");
         if (hasOldMatchResultBool) {
             // Wraps the live Java object; FenvatraMatchResult reads its fields from it.
-            AndroidJavaObject matchResultJJavaObject = fenvatraUnityClass.CallStatic<AndroidJavaObject>("getOldMatchResult");
-            if (matchResultJJavaObject != null) {
-                FenvatraMatchResult fenvatraMatchResult = new FenvatraMatchResult(matchResultJJavaObject);
+            AndroidJavaObject matchResultJavaObject = fenvatraClass.CallStatic<AndroidJavaObject>("getOldMatchResult");
+            if (matchResultJavaObject != null) {
+                FenvatraMatchResult fenvatraMatchResult = new FenvatraMatchResult(matchResultJavaObject);
                 return fenvatraMatchResult;
             }
         }
@@ -342,8 +342,8 @@ public class Fenvatra : MonoBehaviour {
         if (isFenvatraDevelopmentMode) {
             Debug.Log("reportOldMatchResult");
         }
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        fenvatraUnityClass.CallStatic("reportOldMatchResult");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("reportOldMatchResult");
     }
 
     /// <summary>
@@ -355,11 +355,11 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("getMatch");
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        bool hasMatchBool = fenvatraUnityClass.CallStatic<bool>("hasMatch");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        bool hasMatchBool = fenvatraClass.CallStatic<bool>("hasMatch");
         if (hasMatchBool) {
-            AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
-            string matchString = fenvatraClass.CallStatic<string>("getMatchJSONString");
+            AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
+            string matchString = fenvatraUnityClass.CallStatic<string>("getMatchJSONString");
             FenvatraMatch fenvatraMatch = new FenvatraMatch(matchString);
             return fenvatraMatch;
         }
@@ -371,8 +371,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("clearMatch");
         }
 
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        fenvatraUnityClass.CallStatic("clearMatch");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        fenvatraClass.CallStatic("clearMatch");
     }
 
     public static void startOrInstallFenvatra() {
@@ -445,8 +445,8 @@ public class Fenvatra : MonoBehaviour {
     }
 
     public static bool hasFenvatraInstalled() {
-        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
-        bool hasFenvatraInstalledBool = fenvatraUnityClass.CallStatic<bool>("hasFenvatraInstalled");
+        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.Fenvatra");
+        bool hasFenvatraInstalledBool = fenvatraClass.CallStatic<bool>("hasFenvatraInstalled");
         if (isFenvatraDevelopmentMode) {
             Debug.Log("hasFenvatraInstalled: " + hasFenvatraInstalledBool);
         }
@@ -506,8 +506,8 @@ public class Fenvatra : MonoBehaviour {
             Debug.Log("installFenvatra");
         }
 
-        AndroidJavaClass fenvatraClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
-        fenvatraClass.CallStatic("installFenvatra", isFenvatraDevelopmentMode);
+        AndroidJavaClass fenvatraUnityClass = new AndroidJavaClass("com.fenvatra.sdk.FenvatraUnity");
+        fenvatraUnityClass.CallStatic("installFenvatra", isFenvatraDevelopmentMode);
     }
 
     public static void installFenvatra(FenvatraUserInfo fenvatraUserInfo) {
