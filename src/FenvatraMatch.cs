@@ -124,10 +124,10 @@ public class FenvatraMatch
 		if( rootNode != null )
 		{
 			long.TryParse( rootNode["gameId"].Value, out gameId );
-			stake = (string)rootNode["stake"];
-			currencyString = (string)rootNode["currencyString"];
-			totalPot = (string)rootNode["totalPot"];
-			customStake = (string)rootNode["customStake"];
+			stake = rootNode["stake"];
+			currencyString = rootNode["currencyString"];
+			totalPot = rootNode["totalPot"];
+			customStake = rootNode["customStake"];
 			
 			long.TryParse( rootNode["matchId"].Value, out matchId );
 			long.TryParse( rootNode["participantId"].Value, out participantId );
@@ -138,8 +138,8 @@ public class FenvatraMatch
 			
 			 long.TryParse( rootNode["startDate"].Value, out startDate );
 			 
-			participantName = (string)rootNode["participantName"];
-			participantProfilePicture = (string)rootNode["participantProfilePicture"];
+			participantName = rootNode["participantName"];
+			participantProfilePicture = rootNode["participantProfilePicture"];
 			bool.TryParse( rootNode["isPublic"].Value, out isPublic );
 			long.TryParse( rootNode["maxParticipants"].Value, out maxParticipants );
 

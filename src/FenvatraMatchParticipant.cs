@@ -40,11 +40,11 @@ public class FenvatraMatchParticipant
 		{
 			long.TryParse( rootJSONNode[JSON_PARTICIPANT_ID].Value, out id );
 			long.TryParse( rootJSONNode[JSON_PARTICIPANT_USER_KEY].Value, out userKey );
-			name = (string)rootJSONNode[JSON_PARTICIPANT_NAME];
-			nameFirstPart = (string)rootJSONNode[JSON_PARTICIPANT_NAME_FIRST_PART];
-			profilePicture = (string)rootJSONNode[JSON_PARTICIPANT_PROFILE_PICTURE];
-			stake = (string)rootJSONNode[JSON_PARTICIPANT_STAKE];
-			currencyString = (string)rootJSONNode[JSON_PARTICIPANT_CURRENCY_STRING];
+			name = rootJSONNode[JSON_PARTICIPANT_NAME];
+			nameFirstPart = rootJSONNode[JSON_PARTICIPANT_NAME_FIRST_PART];
+			profilePicture = rootJSONNode[JSON_PARTICIPANT_PROFILE_PICTURE];
+			stake = rootJSONNode[JSON_PARTICIPANT_STAKE];
+			currencyString = rootJSONNode[JSON_PARTICIPANT_CURRENCY_STRING];
 		}
 	}
 
@@ -54,12 +54,12 @@ public class FenvatraMatchParticipant
 		{
 			long.TryParse( node[JSON_PARTICIPANT_ID].Value, out id );
 			long.TryParse( node[JSON_PARTICIPANT_USER_KEY].Value, out userKey );
-			name = (string)node[JSON_PARTICIPANT_NAME];
-			nameFirstPart = (string)node[JSON_PARTICIPANT_NAME_FIRST_PART];
+			name = node[JSON_PARTICIPANT_NAME];
+			nameFirstPart = node[JSON_PARTICIPANT_NAME_FIRST_PART];
 
-			profilePicture = base64UrlDecodeString( (string)node[JSON_PARTICIPANT_PROFILE_PICTURE] );
-			stake = (string)node[JSON_PARTICIPANT_STAKE];
-			currencyString = (string)node[JSON_PARTICIPANT_CURRENCY_STRING];
+			profilePicture = base64UrlDecodeString( node[JSON_PARTICIPANT_PROFILE_PICTURE] );
+			stake = node[JSON_PARTICIPANT_STAKE];
+			currencyString = node[JSON_PARTICIPANT_CURRENCY_STRING];
 		}
 	}
 

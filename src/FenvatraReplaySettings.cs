@@ -21,9 +21,9 @@ public class FenvatraReplaySettings
 		JSONNode rootNode = JSON.Parse( jsonString );
 		if( rootNode != null )
 		{
-			currency = (string)rootNode["currency"];
-			formattedStake = (string)rootNode["formattedStake"];
-			formattedCurrentStake = (string)rootNode["formattedCurrentStake"];
+			currency = rootNode["currency"];
+			formattedStake = rootNode["formattedStake"];
+			formattedCurrentStake = rootNode["formattedCurrentStake"];
 			// The JSON key is "numFreeReplays", not "numFreeReplaysLeft". A missing or non-numeric
 			// count reads as 0.
 			long.TryParse( rootNode["numFreeReplays"].Value, out numFreeReplaysLeft );
@@ -39,9 +39,9 @@ public class FenvatraReplaySettings
 	{
 		if( node != null )
 		{
-			currency = (string)node["currency"];
-			formattedStake = (string)node["formattedStake"];
-			formattedCurrentStake = (string)node["formattedCurrentStake"];
+			currency = node["currency"];
+			formattedStake = node["formattedStake"];
+			formattedCurrentStake = node["formattedCurrentStake"];
 			long.TryParse( node["numFreeReplays"].Value, out numFreeReplaysLeft );
 			long.TryParse( node["numReplaysLeft"].Value, out numReplaysLeft );
 			long.TryParse( node["numReplaysAfforded"].Value, out numReplaysAfforded );

@@ -24,16 +24,16 @@ public class FenvatraReportAndReplayResult : MonoBehaviour
 			{
 				// The match is read as a string value and parsed again by FenvatraMatch(string),
 				// so it must arrive as JSON text stored inside a string.
-				string matchJsonString = (string)rootNode["match"];
+				string matchJsonString = rootNode["match"];
 				match = new FenvatraMatch( matchJsonString );
 			}
 			if( rootNode["errorMessage"] != null )
 			{
-				errorMessage = (string)rootNode["errorMessage"];
+				errorMessage = rootNode["errorMessage"];
 			}
 			if( rootNode["localizedErrorMessage"] != null )
 			{
-				localizedErrorMessage = (string)rootNode["localizedErrorMessage"];
+				localizedErrorMessage = rootNode["localizedErrorMessage"];
 			}
 		}
 	}
