@@ -535,7 +535,6 @@ public class Fenvatra : MonoBehaviour {
     /// </summary>
     private static string dictionaryToJsonString(Dictionary<string, string> dictionary) {
         JSONClass jsonClass = null;
-        string jsonString = null;
         if (dictionary != null) {
             jsonClass = new JSONClass();
             // Dictionary keys are unique, so no JSON key is overwritten.
